@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using RenneVio.Patterns;
-using RenneVio.Sdb;
-using RenneVio.SimpleObject;
+using YCLib.Patterns;
+using YCLib.Sdb;
 
 public class BlockManager : MonoBehaviour
 {

@@ -52,7 +52,7 @@ public class ButtonEffectBase : MonoBehaviour, IPointerDownHandler, IPointerUpHa
         // releasing plays no sound.
         if (_isPlayButtonClickSound)
         {
-            RenneVio.Patterns.Singleton<SoundManager>.Instance.PlayEffect(EffectSound.ButtonClick);
+            YCLib.Patterns.Singleton<SoundManager>.Instance.PlayEffect(EffectSound.ButtonClick);
         }
 
     }

@@ -1,6 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
-using RenneVio.Patterns;
+using YCLib.Patterns;
 using UnityEngine.UI;
 
 public class GameManager : MonoBehaviour, ISCene

@@ -1,8 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using RenneVio.Patterns;
-using RenneVio.Sdb;
+using YCLib.Patterns;
+using YCLib.Sdb;
 /// <summary>
 /// The title scene. The actual scene switch is deferred until ChangeSceneForAnimator runs.
 /// </summary>

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using RenneVio.Sdb;
+using YCLib.Sdb;
 
 /// <summary>
 /// The ball that bounces on the title screen.

@@ -2,9 +2,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using static GameRule;
-using RenneVio.Sdb;
-using RenneVio.Patterns;
+using YCLib.Sdb;
+using YCLib.Patterns;
 using UnityEngine.UI;
 
 /// <summary>

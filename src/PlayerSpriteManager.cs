@@ -1,5 +1,5 @@
 using UnityEngine;
-using RenneVio.Sdb;
+using YCLib.Sdb;
 
 
 public class PlayerSpriteManager : MonoBehaviour

@@ -1,6 +1,6 @@
 using UnityEngine;
-using RenneVio.Patterns;
-using RenneVio.Sdb;
+using YCLib.Patterns;
+using YCLib.Sdb;
 
 /// <summary>
 /// Loads Resources/Sdb/&lt;class name&gt; once per type, so the asset must be named after its
