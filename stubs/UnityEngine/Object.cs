@@ -90,18 +90,15 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (GameObject go in EngineLoop.objects)
-            {
-                if (!go.destroyed && go.activeInHierarchy)
-                {
-                    T found = go.components.OfType<T>().FirstOrDefault();
-                    if (found != null)
-                    {
-                        return found;
-                    }
-                }
-            }
-            return null;
+            return FindObjectsOfType<T>().FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The components of type T on active objects, in the order the objects were made.
+        /// </summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return EngineLoop.objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<T>()).ToArray();
         }
     }
 

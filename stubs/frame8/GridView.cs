@@ -40,6 +40,7 @@ namespace frame8.ScrollRectItemsAdapter.Util.GridView
             while (cells.Count < _CellsCount)
             {
                 RectTransform root = Instantiate(_Params.cellPrefab, _Params.content);
+                root.name = _Params.cellPrefab.name;
                 TCellVH holder = new TCellVH { root = root, views = (RectTransform)root.GetChild(0), ItemIndex = cells.Count };
                 holder.CollectViews();
                 cells.Add(holder);
