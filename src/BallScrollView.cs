@@ -97,6 +97,7 @@ public class BallScrollView : GridAdapter<GridParams, BallSkinViewsHolder>
         skinData[cellIdx].isUsing = true;
         var newUserInfo = GameDataManager.userInfoCache;
         newUserInfo.playerSpriteIndex = cellIdx;
+        GameDataManager.Instance.SaveUserCache();
         GameManager.instant.player.psManager.Init(cellIdx);
         Refresh();
     }

@@ -94,8 +94,8 @@ public class ContinuePopup : MonoBehaviour, IPopup
             yield return null;
         }
 
+        // Release goes on to game over, since isContinue is still false.
         PopupManager.instance.OffPopup(POPUP_KIND.CONTINUE);
-        sceneManager.ChangeScene(SCENE_KIND.GAME_OVER);
     }
 
     public static ContinuePopup Instance;

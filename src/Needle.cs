@@ -128,8 +128,8 @@ public class Needle : BaseBlock
         {
             case WALLBLOCK_KIND.NEEDLE:
 
-                // Removes 3 - selectCount random indices, leaving selectCount of them. For
-                // example, a selectCount of 1 removes 2 and keeps 1.
+                // Removes 3 - selectCount random indices and shows the selectCount left. For
+                // example, a selectCount of 1 removes 2 and shows 1.
                 for(int i = 0 ; i < 3 - selectCount;i++)
                 {
                     selectIndexList.RemoveAt(UnityEngine.Random.Range(0,selectIndexList.Count));
@@ -137,7 +137,7 @@ public class Needle : BaseBlock
 
                 for(int i = 0 ; i < selectIndexList.Count;i++)
                 {
-                    needleList[selectIndexList[i]].SetActive(false);
+                    needleList[selectIndexList[i]].SetActive(true);
                 }
 
                 break;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -44,6 +45,62 @@ public abstract class GameTest : IDisposable
     protected string Show()
     {
         return Run("show");
+    }
+
+    /// <summary>
+    /// Taps alternately left and right of the centre, count times, pause seconds apart.
+    /// </summary>
+    protected void Climb(int count, float pause = 0.35f)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            Run(i % 2 == 0 ? "tap 300" : "tap 780", "wait " + pause.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
+    }
+
+    const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+    /// <summary>
+    /// A field of the game's code, private ones included (a type for static fields).
+    /// </summary>
+    protected static T Get<T>(object target, string name)
+    {
+        Type type = target as Type ?? target.GetType();
+        for (; type != null; type = type.BaseType)
+        {
+            FieldInfo field = type.GetField(name, Any | BindingFlags.DeclaredOnly);
+            if (field != null)
+            {
+                return (T)field.GetValue(target is Type ? null : target);
+            }
+        }
+        throw new MissingFieldException(name);
+    }
+
+    /// <summary>
+    /// A method of the game's code, private ones included, chosen by name and argument count.
+    /// </summary>
+    protected static object Call(object target, string name, params object[] args)
+    {
+        Type type = target as Type ?? target.GetType();
+        for (; type != null; type = type.BaseType)
+        {
+            foreach (MethodInfo method in type.GetMethods(Any | BindingFlags.DeclaredOnly))
+            {
+                if (method.Name == name && method.GetParameters().Length == args.Length)
+                {
+                    try
+                    {
+                        return method.Invoke(target is Type ? null : target, args);
+                    }
+                    catch (TargetInvocationException e)
+                    {
+                        System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                    }
+                }
+            }
+        }
+        throw new MissingMethodException(name);
     }
 
     public virtual void Dispose()
