@@ -285,6 +285,7 @@ public class BlockManager : MonoBehaviour
             {
                 if (blockRemainder == ((currentLevelData.gateCnt + 1) - i))
                 {
+                    --blockRemainder;
                     blockValue[i]++;
                 }
                 else

@@ -103,9 +103,13 @@ public abstract class GameTest : IDisposable
         throw new MissingMethodException(name);
     }
 
+    /// <summary>
+    /// A script's exception is logged by the engine, which goes on; no test may leave one.
+    /// </summary>
     public virtual void Dispose()
     {
         Application.logMessageReceived -= log.Add;
         File.Delete(prefsFile);
+        Assert.DoesNotContain(log, line => line.StartsWith("Exception: "));
     }
 }

@@ -4,7 +4,6 @@
 // the next frame, as a web reply would come.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
@@ -31,20 +30,18 @@ public static class CloudConnectorCore
     {
         string[] lines = File.ReadAllLines(Path.Combine(tablesFolder, tableName + ".csv")).Where(l => l.Trim().Length > 0).ToArray();
         string[] header = lines[0].Split(',');
-        List<Dictionary<string, object>> rows = new List<Dictionary<string, object>>();
+        // Cells stay text, as the service sends them; the parser reads numbers from text.
+        List<Dictionary<string, string>> rows = new List<Dictionary<string, string>>();
         foreach (string line in lines.Skip(1))
         {
             string[] cells = line.Split(',');
-            Dictionary<string, object> row = new Dictionary<string, object>();
+            Dictionary<string, string> row = new Dictionary<string, string>();
             for (int i = 0; i < header.Length && i < cells.Length; i++)
             {
-                double number;
-                string cell = cells[i].Trim();
-                if (cell.Length == 0)
+                if (cells[i].Trim().Length > 0)
                 {
-                    continue;
+                    row[header[i].Trim()] = cells[i].Trim();
                 }
-                row[header[i].Trim()] = double.TryParse(cell, NumberStyles.Float, CultureInfo.InvariantCulture, out number) ? (object)number : cell;
             }
             rows.Add(row);
         }

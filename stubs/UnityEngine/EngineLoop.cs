@@ -193,13 +193,7 @@ namespace UnityEngine
                 fixedTime -= Time.fixedDeltaTime;
                 float frameDelta = Time.deltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                foreach (MonoBehaviour b in behaviours.ToArray())
-                {
-                    if (b.isActiveAndEnabled && !b.destroyed)
-                    {
-                        CallMessage(b, "FixedUpdate");
-                    }
-                }
+                Broadcast("FixedUpdate");
                 foreach (Rigidbody2D body in bodies.ToArray())
                 {
                     if (!body.destroyed && body.gameObject.activeInHierarchy)
@@ -210,13 +204,7 @@ namespace UnityEngine
                 Time.deltaTime = frameDelta;
             }
 
-            foreach (MonoBehaviour b in behaviours.ToArray())
-            {
-                if (b.isActiveAndEnabled && !b.destroyed)
-                {
-                    CallMessage(b, "Update");
-                }
-            }
+            Broadcast("Update");
             foreach (Component c in tickers.ToArray())
             {
                 if (!c.destroyed && c.gameObject.activeInHierarchy)
@@ -240,12 +228,31 @@ namespace UnityEngine
 
             foreach (Coroutine coroutine in coroutines.ToArray())
             {
-                coroutine.Step();
+                try
+                {
+                    coroutine.Step();
+                }
+                catch (Exception e)
+                {
+                    coroutine.done = true;
+                    LogException(e);
+                }
             }
             coroutines.RemoveAll(c => c.done);
 
             Input.EndFrame();
             behaviours.RemoveAll(b => b.destroyed);
+        }
+
+        static void Broadcast(string message)
+        {
+            foreach (MonoBehaviour b in behaviours.ToArray())
+            {
+                if (b.isActiveAndEnabled && !b.destroyed)
+                {
+                    CallMessage(b, message);
+                }
+            }
         }
 
         internal static MethodInfo FindMethod(Type type, string methodName)
@@ -292,6 +299,9 @@ namespace UnityEngine
             Call(target, method, args);
         }
 
+        /// <summary>
+        /// As in the engine, a script's exception is logged and the frame goes on.
+        /// </summary>
         static void Call(object target, MethodInfo method, object[] args)
         {
             try
@@ -300,8 +310,13 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                LogException(e.InnerException);
             }
+        }
+
+        internal static void LogException(Exception e)
+        {
+            Debug.Log("Exception: " + e);
         }
 
         static bool IsSerialized(FieldInfo field)
