@@ -267,6 +267,7 @@ namespace UnityEngine
         public List<AnimationClip> clips = new List<AnimationClip>();
         [NonSerialized] Dictionary<string, int> integers = new Dictionary<string, int>();
         [NonSerialized] AnimationClip clip;
+        [NonSerialized] List<AnimationEvent> events;
         [NonSerialized] float time;
         [NonSerialized] int nextEvent;
 
@@ -276,6 +277,7 @@ namespace UnityEngine
         {
             state = stateName;
             clip = clips.FirstOrDefault(c => c.name == stateName);
+            events = clip == null ? null : clip.events.OrderBy(e => e.time).ToList();
             time = 0f;
             nextEvent = 0;
         }
@@ -298,7 +300,6 @@ namespace UnityEngine
             }
             AnimationClip playing = clip;
             time += deltaTime * speed;
-            List<AnimationEvent> events = playing.events.OrderBy(e => e.time).ToList();
             while (clip == playing && nextEvent < events.Count && events[nextEvent].time <= time)
             {
                 gameObject.SendMessage(events[nextEvent++].functionName);
