@@ -38,7 +38,8 @@ public class CoinManager : MonoBehaviour
 
     /// <summary>
     /// Adds amount (a negative amount spends), saves, and counts the bar up or down to the new
-    /// total over duration after delay. from is where the coins fly from on the screen.
+    /// total over duration after delay. from, where the coins come from on the screen, has no
+    /// effect to place here.
     /// </summary>
     public void UpdateCoinUI(int amount, Vector3 from = default(Vector3), float duration = 0f, float delay = 0f)
     {
