@@ -82,7 +82,6 @@ namespace UnityEngine
             fixedTime = 0;
             quit = false;
             Time.timeScale = 1f;
-            Time.time = 0;
             Input.Clear();
             PlayerPrefs.Unload();
         }
@@ -176,7 +175,6 @@ namespace UnityEngine
         {
             frameCount++;
             Time.deltaTime = frameTime * Time.timeScale;
-            Time.time += Time.deltaTime;
 
             foreach (MonoBehaviour b in behaviours.ToArray())
             {
@@ -417,7 +415,6 @@ namespace UnityEngine
             Type[] types = source.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0];
             GameObject copy = new GameObject(source.name, types);
             copy.tag = source.tag;
-            copy.layer = source.layer;
             copy.SetActive(source.activeSelf);
             map[source] = copy;
             map[source.transform] = copy.transform;
@@ -499,7 +496,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
-        public static float time { get; internal set; }
     }
 
     public class YieldInstruction

@@ -109,7 +109,6 @@ namespace UnityEngine
         Transform _transform;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object")
         {
@@ -196,11 +195,6 @@ namespace UnityEngine
                 }
             }
             return default(T);
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return components.FirstOrDefault(c => type.IsInstanceOfType(c));
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -369,7 +363,7 @@ namespace UnityEngine
     /// Positions chain by addition: the world position is the parent's plus the local one; rotation
     /// is about z only, as the game is 2D.
     /// </summary>
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] Transform _parent;
         [NonSerialized] internal List<Transform> children = new List<Transform>();
@@ -452,11 +446,6 @@ namespace UnityEngine
             return children[index];
         }
 
-        public Transform Find(string childName)
-        {
-            return children.FirstOrDefault(c => c.name == childName);
-        }
-
         public void Rotate(Vector3 eulers)
         {
             _localEulerAngles += eulers;
@@ -465,11 +454,6 @@ namespace UnityEngine
         public void Rotate(Vector3 axis, float angle)
         {
             _localEulerAngles.z += Math.Sign(axis.z) * angle;
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return children.ToList().GetEnumerator();
         }
 
         internal IEnumerable<Transform> SelfAndDescendants()
@@ -501,10 +485,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject, new()
-        {
-            return new T();
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
