@@ -32,9 +32,13 @@ public class AdRemoveBanner : ResultBannerBase
 
     public override void OnPressedBanner()
     {
+        // Buys the first matching non-consumable product. At least one id must match the keyword.
+        string[] productIds = Singleton<BillingManager2>.Instance.GetProductIdsByKeywords(ProductType.NonConsumable, "remove");
+        Singleton<BillingManager2>.Instance.BuyItem(productIds[0], ProductType.NonConsumable);
     }
 
     public void OnBuyedRemoveAd()
     {
+        gameObject.SetActive(false);
     }
 }

@@ -24,8 +24,6 @@ public class BallGachaBanner : ResultBannerBase
 
     public override void OnPressedBanner()
     {
-        // Buys the first matching non-consumable product. At least one id must match the keyword.
-        string[] productIds = Singleton<BillingManager2>.Instance.GetProductIdsByKeywords(ProductType.NonConsumable, "remove");
-        Singleton<BillingManager2>.Instance.BuyItem(productIds[0], ProductType.NonConsumable);
+        SceneManager.instant.ChangeScene(SCENE_KIND.BALL_SHOP);
     }
 }

@@ -68,7 +68,7 @@ public class GameOverTest : GameTest
     }
 
     [Fact]
-    public void BannersRotateAmongThoseThatCanShow()
+    public void BannersRotateAmongThoseThatCanShowAndDoWhatTheyOffer()
     {
         Run("click PlayEndless", "wait 1");
         string[] shown = new string[6];
@@ -82,6 +82,23 @@ public class GameOverTest : GameTest
             user.isRemovedAd = game == 5;
             Over();
             shown[game] = string.Concat(Show().Split('\n').Where(l => l.EndsWith("Banner")));
+            if (game == 0)
+            {
+                // The store answers unpaid until the test's own call pays.
+                Run("click AdRemoveBanner");
+                Assert.Contains("BillingManager2: remove_ad not paid", log);
+                BillingManager2.Instance.PayNextPurchase();
+                Run("click AdRemoveBanner");
+                Assert.True(user.isRemovedAd);
+                Assert.DoesNotContain("AdRemoveBanner", Show());
+            }
+            if (game == 1)
+            {
+                Run("click BallGachaBanner");
+                Assert.Equal(SCENE_KIND.BALL_SHOP, SceneManager.instant.currentScene);
+                Run("click Back", "click PlayEndless", "wait 1");
+                continue;
+            }
             Run("click Again");
         }
         Assert.Equal(new[] { "button AdRemoveBanner", "button BallGachaBanner", "button AdRemoveBanner", "button MPRewardBanner", "button AdRemoveBanner", "" }, shown);
