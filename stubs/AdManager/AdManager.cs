@@ -1,6 +1,6 @@
 // Stand-in for the ad network, which cannot run here. A rewarded video loads at once and is
-// watched to the end, unless a test's own call leaves the next one unfinished; banners and
-// interstitials are only logged, and none shows once ads are removed.
+// watched to the end, unless a test's own call leaves the next one unfinished; interstitials are
+// only logged, and none shows once ads are removed. Banners show nothing.
 using System;
 using UnityEngine;
 using YCLib.Patterns;
@@ -9,7 +9,6 @@ public class AdManager : Singleton<AdManager>
 {
     public AdListener adListener = new AdListener();
     public bool isLoadedRV;
-    public bool isShowingBanner;
     bool isNextVideoUnfinished;
 
     public void LoadedRV()
@@ -51,7 +50,6 @@ public class AdManager : Singleton<AdManager>
 
     public void ShowBanner(bool isShow)
     {
-        isShowingBanner = isShow && !GameDataManager.userInfoCache.isRemovedAd;
     }
 
     /// <summary>

@@ -82,7 +82,7 @@ namespace UnityEngine
             fixedTime = 0;
             quit = false;
             Time.timeScale = 1f;
-            Input.Clear();
+            Input.EndFrame();
             PlayerPrefs.Unload();
         }
 

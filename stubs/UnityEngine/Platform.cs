@@ -17,7 +17,6 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork,
     }
 
@@ -79,8 +78,6 @@ namespace UnityEngine
     public static class Input
     {
         static bool touchDown;
-        static bool touchHeld;
-        static bool touchUp;
         static bool escapeDown;
 
         public static Vector3 mousePosition;
@@ -88,16 +85,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button)
         {
             return button == 0 && touchDown;
-        }
-
-        public static bool GetMouseButton(int button)
-        {
-            return button == 0 && touchHeld;
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return button == 0 && touchUp;
         }
 
         public static bool GetKeyDown(KeyCode key)
@@ -109,10 +96,7 @@ namespace UnityEngine
         {
             mousePosition = new Vector3(x, Screen.height / 2f);
             touchDown = true;
-            touchHeld = true;
             EngineLoop.Frame();
-            touchHeld = false;
-            touchUp = true;
             EngineLoop.Frame();
         }
 
@@ -125,14 +109,7 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             touchDown = false;
-            touchUp = false;
             escapeDown = false;
-        }
-
-        internal static void Clear()
-        {
-            EndFrame();
-            touchHeld = false;
         }
     }
 

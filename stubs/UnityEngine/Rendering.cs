@@ -98,36 +98,28 @@ namespace UnityEngine
 
     public enum ParticleSystemGradientMode
     {
-        Color,
         Gradient,
         RandomColor,
     }
 
     public enum ParticleSystemStopAction
     {
-        None,
         Disable,
     }
 
     /// <summary>
-    /// Plays for its duration when played or, with playOnAwake, when its object turns active; with
-    /// the stop action Disable it then turns its object off.
+    /// Plays for its duration when played or when its object turns active; with the stop action
+    /// Disable it then turns its object off.
     /// </summary>
     public class ParticleSystem : Component
     {
         float duration = 1f;
         bool loop;
-        bool playOnAwake = true;
         ParticleSystemStopAction stopAction;
         MinMaxGradient startColor;
         bool emissionEnabled = true;
         [NonSerialized] bool playing;
         [NonSerialized] float elapsed;
-
-        public bool isPlaying
-        {
-            get { return playing; }
-        }
 
         public MainModule main
         {
@@ -147,10 +139,7 @@ namespace UnityEngine
 
         internal override void OnEngineEnable()
         {
-            if (playOnAwake)
-            {
-                Play();
-            }
+            Play();
         }
 
         internal override void OnEngineDisable()
@@ -200,12 +189,6 @@ namespace UnityEngine
             {
                 get { return system.loop; }
                 set { system.loop = value; }
-            }
-
-            public bool playOnAwake
-            {
-                get { return system.playOnAwake; }
-                set { system.playOnAwake = value; }
             }
 
             public ParticleSystemStopAction stopAction
