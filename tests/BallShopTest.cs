@@ -43,7 +43,9 @@ public class BallShopTest : GameTest
         string screen = Run("click Shop", "wait 1", "click Draw", "show");
         Assert.Contains("popups: SOTRE", screen);
         Assert.Contains("text StoreTitle: Not enough gems", screen);
-        Run("click Close");
+        // Closing clears that title, so the next opening is the plain store.
+        Assert.Contains("text StoreTitle: Store\n", Run("click Close", "back", "click Store", "show"));
+        Run("click Close", "click Shop", "wait 1");
         GameDataManager.userInfoCache.coin = 150;
         Run("click Draw", "wait 0.9", "back");
         int drawn = GameDataManager.userInfoCache.playerSpriteIndex;

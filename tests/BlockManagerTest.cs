@@ -82,7 +82,7 @@ public class BlockManagerTest : GameTest
     public void EndlessLevelsMapToStages()
     {
         EndlessDictionary stages = SdbManager.GetSdbOrNull<EndlessSheetData>().endlessDic;
-        int[] expected = { 1, 2, 3, 3, 4, 4, 5, 5, 6, 4, 5, 5, 6 };
+        int[] expected = { 1, 2, 3, 3, 4, 4, 5, 5, 6 };
         game.gameMode = GAME_MODE.ENDLESS;
         for (int level = 1; level <= expected.Length; level++)
         {

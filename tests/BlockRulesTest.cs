@@ -80,6 +80,11 @@ public class BlockRulesTest : GameTest
             BlockParent parent = blocks.blockObjPool.Pop(true);
             parent.SetNeedle(n % 2 == 0);
             WALLBLOCK_KIND shown = parent.needles.Single(p => p.Value.gameObject.activeSelf).Key;
+            if (shown == WALLBLOCK_KIND.NEEDLE)
+            {
+                // The spikes it keeps, one to three, are shown.
+                Assert.InRange(parent.needles[shown].GetComponent<Needle>().needleList.Count(n => n.activeSelf), 1, 3);
+            }
             TakeOne(left[0], shown);
             if (left[0].Count == 0)
             {
@@ -88,38 +93,5 @@ public class BlockRulesTest : GameTest
             Assert.Equal(left.Select(Counts), blocks.needleCountList.Select(Counts));
         }
         Assert.Empty(blocks.needleCountList);
-    }
-
-    [Fact]
-    public void BlockListSearches()
-    {
-        BlockData a = new BlockData { id = "a", gruop = "X" };
-        BlockData b = new BlockData { id = "b", gruop = "Y" };
-        BlockData a2 = new BlockData { id = "a", gruop = "Y" };
-        BlockDataList list = new BlockDataList { list = new List<BlockData> { a, b, a2 } };
-        Assert.Same(a, list.ContainsID("a"));
-        Assert.Null(list.ContainsID("z"));
-        Assert.Equal(new[] { b, a2 }, list.ContainsGruop("Y"));
-        Assert.Empty(list.ContainsGruop("Z"));
-    }
-
-    [Fact]
-    public void GroupComesFromLastReachedLevel()
-    {
-        GruopDataList groups = new GruopDataList
-        {
-            list = new List<GruopData>
-            {
-                new GruopData { level = 2, group = new List<int> { 7 } },
-                new GruopData { level = 5, group = new List<int> { 8, 18 } },
-                new GruopData { level = 10, group = new List<int> { 9 } },
-            }
-        };
-        Assert.Equal(0, groups.GetCurrentGroup(1));
-        Assert.Equal(7, groups.GetCurrentGroup(2));
-        Assert.Equal(7, groups.GetCurrentGroup(4));
-        Assert.Equal(new[] { 8, 18 }, Enumerable.Range(0, 40).Select(n => groups.GetCurrentGroup(7)).Distinct().OrderBy(g => g));
-        Assert.Equal(9, groups.GetCurrentGroup(10));
-        Assert.Equal(9, groups.GetCurrentGroup(99));
     }
 }

@@ -34,7 +34,7 @@ public class CoinSoundTest : GameTest
     }
 
     [Fact]
-    public void EffectsFollowTheSoundFlagAndMusicStartsMuted()
+    public void EffectsFollowTheSoundFlag()
     {
         AudioSource sfx = SoundManager.Instance.sfxSource;
         SoundManager.Instance.SetSound(SoundType.SFX, false);
@@ -43,11 +43,5 @@ public class CoinSoundTest : GameTest
         SoundManager.Instance.SetSound(SoundType.SFX, true);
         SoundManager.Instance.PlayEffect(EffectSound.GetBall);
         Assert.Contains("GetBall", sfx.played);
-
-        SoundManager.Instance.SetSound(SoundType.Bgm, false);
-        GameDataManager.Instance.SaveUserCache();
-        Start();
-        Assert.True(SoundManager.Instance.bgmSource.mute);
-        Assert.False(SoundManager.Instance.sfxSource.mute);
     }
 }

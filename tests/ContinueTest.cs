@@ -36,6 +36,11 @@ public class ContinueTest : GameTest
         Assert.Equal(SCENE_KIND.GAME_OVER, SceneManager.instant.currentScene);
         Assert.Empty(PopupManager.instance.popupList);
         Assert.Equal(1, GameDataManager.userInfoCache.gameCnt);
+
+        // A new run offers it again.
+        Run("wait 1", "click Again", "wait 0.5");
+        Die();
+        Assert.Equal(new[] { POPUP_KIND.CONTINUE }, PopupManager.instance.popupList);
     }
 
     [Fact]

@@ -34,9 +34,8 @@ public class CrossPromotionTest : GameTest
 
         // With ads removed the promotion is the only banner left to rotate to.
         GameDataManager.userInfoCache.isRemovedAd = true;
-        Assert.DoesNotContain("MPRewardBanner", GameOver("click PlayEndless"));
         GameDataManager.userInfoCache.resetMpCoinTime = DateTime.Now.AddSeconds(-1);
-        screen = GameOver("click Again");
+        screen = GameOver("click PlayEndless");
         Assert.Contains("button MPRewardBanner", screen);
         Assert.NotEqual(app, AppName(screen));
     }

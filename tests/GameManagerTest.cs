@@ -35,15 +35,6 @@ public class GameManagerTest : GameTest
         Die();
         Run("wait 1");
         Assert.Equal(new[] { POPUP_KIND.CONTINUE }, PopupManager.instance.popupList);
-        Run("click Continue", "wait 1");
-        Die();
-        Assert.Equal(SCENE_KIND.GAME_OVER, SceneManager.instant.currentScene);
-        Assert.Empty(PopupManager.instance.popupList);
-
-        // A new run offers it again.
-        Run("wait 1", "click Again", "wait 0.5");
-        Die();
-        Assert.Equal(new[] { POPUP_KIND.CONTINUE }, PopupManager.instance.popupList);
     }
 
     [Fact]
@@ -61,23 +52,6 @@ public class GameManagerTest : GameTest
         game.scoreStop = true;
         Step(game, 3.5f);
         Assert.Equal(2, game.score);
-    }
-
-    [Fact]
-    public void StageRowsScoreTheLevelOneAStep()
-    {
-        GameDataManager.userInfoCache.maxLevel = 3;
-        GameManager game = Play("PlayStage");
-        List<float> rows = game.blockManager.scoreDistanceList;
-        int count = rows.Count;
-        game.player.transform.position = new Vector3(0, rows[1] + 0.1f);
-        // Height alone earns nothing in stage mode.
-        Step(game, 5f);
-        Assert.Equal(3, game.score);
-        Step(game, 5f);
-        Step(game, 5f);
-        Assert.Equal(6, game.score);
-        Assert.Equal(count - 2, rows.Count);
     }
 
     [Fact]

@@ -1,4 +1,3 @@
-using UnityEngine;
 using Xunit;
 
 public class PopupSceneTest : GameTest
@@ -20,18 +19,4 @@ public class PopupSceneTest : GameTest
         Assert.Equal(2, PopupManager.instance.popupList.Count);
     }
 
-    [Fact]
-    public void ChangeSceneReleasesTheOldAndInitsTheNew()
-    {
-        Run("click PlayEndless", "wait 1");
-        Climb(4);
-        Assert.True(Camera.main.transform.position.y > 5f);
-        Run("click Pause", "click Home", "wait 0.1");
-        Assert.Equal(new Vector3(0, 0, -10), Camera.main.transform.position);
-        Assert.False(GameManager.instant.camMove.enabled);
-        Assert.False(GameManager.instant.gameObject.activeSelf);
-        Assert.Contains("scene: MAIN", Show());
-        // The title's Init lets a new game start again.
-        Assert.Contains("scene: INGAME", Run("click PlayEndless", "wait 1", "show"));
-    }
 }

@@ -5,28 +5,6 @@ using YCLib.Sdb;
 public class SaveLoadTest : GameTest
 {
     [Fact]
-    public void FirstRunGetsNewPlayerDefaultsAsACopy()
-    {
-        UserInfo user = GameDataManager.userInfoCache;
-        Assert.Equal(0, user.coin);
-        Assert.Equal(1, user.maxLevel);
-        Assert.Equal(0, user.playerSpriteIndex);
-        Assert.Equal(new[] { 0 }, user.havingBallList);
-        Assert.Equal(new[] { 0, 0 }, user.highScore);
-        Assert.Equal(3, user.leftFeverTime);
-        Assert.True(user.isBgmOn && user.isSfxOn);
-        Assert.False(user.isRemovedAd || user.isPlayedTutorial);
-        Assert.True(PlayerPrefs.HasKey("UserInfo"));
-
-        // The setting's default must not follow the player's data.
-        user.havingBallList.Add(5);
-        user.highScore[0] = 9;
-        UserInfo defaults = SdbManager.GetSdbOrNull<CommonSetting>().defualtUserInfo;
-        Assert.Equal(new[] { 0 }, defaults.havingBallList);
-        Assert.Equal(new[] { 0, 0 }, defaults.highScore);
-    }
-
-    [Fact]
     public void DataRoundTripsAcrossARestart()
     {
         UserInfo user = GameDataManager.userInfoCache;

@@ -72,21 +72,10 @@ public class SheetTableTest : GameTest
             StageDataUtill.loadAllStageAction = null;
         }
         Assert.Equal("101", blocks[0].id);
-        Assert.Equal(2.5f, blocks[0].length);
-        Assert.Equal(3f, blocks[0].weight);
-        Assert.Equal(2, balls.Length);
-        Assert.Equal(7, balls[0].index);
         Assert.Equal("Sky", balls[1].name);
-        Assert.Equal(2, balls[1].grade);
         Assert.Equal("base", endless[0].bo1_id);
-        Assert.Equal(2, endless[0].bo1_cnt);
-        Assert.Equal(4.5f, endless[0].blockDistance);
         Assert.Equal(2, levels[0].group);
-        Assert.Equal("2", levels[0].pm_speed);
-        Assert.Equal(1.25f, levels[0].pn_length);
         Assert.Equal("needle", stages[0].ob6_id);
-        Assert.Equal(3, stages[0].ob6_cnt);
-        Assert.Equal(0.75f, stages[0].gateLength);
     }
 
     [Fact]

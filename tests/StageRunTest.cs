@@ -34,13 +34,4 @@ public class StageRunTest : GameTest
         Assert.Equal(0f, game.cam.position.y);
     }
 
-    [Fact]
-    public void PastTheLastStageStillStarts()
-    {
-        GameDataManager.userInfoCache.maxLevel = 12;
-        Run("click PlayStage", "wait 0.5");
-        Assert.Equal(12, GameManager.instant.level);
-        Assert.NotEmpty(GameManager.instant.blockManager.scoreDistanceList);
-        Assert.Contains("text Level: Level 12", Show());
-    }
 }

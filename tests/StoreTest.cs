@@ -93,12 +93,4 @@ public class StoreTest : GameTest
         }
     }
 
-    [Fact]
-    public void DrawWithTooFewGemsTitlesTheStoreOnce()
-    {
-        Run("click Shop", "wait 1", "click Draw");
-        Assert.Contains("text StoreTitle: Not enough gems\n", Show());
-        Run("click Close", "click Back", "click Store");
-        Assert.Contains("text StoreTitle: Store\n", Show());
-    }
 }
