@@ -83,7 +83,7 @@ public class BlockRulesTest : GameTest
             if (shown == WALLBLOCK_KIND.NEEDLE)
             {
                 // The spikes it keeps, one to three, are shown.
-                Assert.InRange(parent.needles[shown].GetComponent<Needle>().needleList.Count(n => n.activeSelf), 1, 3);
+                Assert.InRange(parent.needles[shown].GetComponent<Needle>().needleList.Count(spike => spike.activeSelf), 1, 3);
             }
             TakeOne(left[0], shown);
             if (left[0].Count == 0)
