@@ -34,10 +34,9 @@ public class BallGacha : MonoBehaviour
 
         //가차 공의 종류 축소
         var idx = 0;
-        const int removeBallCount = 105;
-        // Walks 105 steps. An owned entry is removed without advancing idx, so the next entry
-        // moves into the same slot and is checked on the following step. Needs enough entries that
-        // idx stays in range.
+        var removeBallCount = gachaPlayerList.Count;
+        // Walks one step per entry. An owned entry is removed without advancing idx, so the next
+        // entry moves into the same slot and is checked on the following step.
         for (var i = 0; i < removeBallCount; ++i)
         {
             var havingFound = false;

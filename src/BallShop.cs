@@ -54,6 +54,11 @@ public class BallShop : MonoBehaviour, ISCene
     {
         if (state == BALLSHOP_STATE.LIST)
         {
+            // With every skin owned there is nothing to draw, so the state stays LIST.
+            if (GameDataManager.userInfoCache.havingBallList.Count >= YCLib.Sdb.SdbManager.GetSdbOrNull<PlayerSpriteData>().playerSpriteDatas.Count)
+            {
+                return;
+            }
             // With too few coins, the store popup opens instead and the state stays LIST.
             if (GameDataManager.userInfoCache.coin < YCLib.Sdb.SdbManager.GetSdbOrNull<CommonSetting>().gachaCost)
             {

@@ -75,8 +75,8 @@ public class Block : MonoBehaviour
 
         // Subtracting (-2, 0) puts the first point 2 units to the right. The second point is 2
         // units to the left.
-        pointList.Add(this.transform.position - new Vector3(-2f, 0f) + this.transform.parent.position);
-        pointList.Add(this.transform.position - new Vector3(2f, 0f) + this.transform.parent.position); 
+        pointList.Add(this.transform.position - new Vector3(-2f, 0f));
+        pointList.Add(this.transform.position - new Vector3(2f, 0f)); 
 
         root.SetPositions(pointList.ToArray());
 

@@ -334,7 +334,7 @@ public class BlockManager : MonoBehaviour
         // CheckPossibleCreateBlock take needles from the front in height order.
         nextCreateNeedles.Sort((a, b) =>
         {
-            return a.createDistance > b.createDistance ? 1 : -1;
+            return a.createDistance.CompareTo(b.createDistance);
         });
     }
 
@@ -348,7 +348,7 @@ public class BlockManager : MonoBehaviour
         {
             // Trims the range by this remainder, rounded up to a tenth and split over both ends,
             // plus a 1.2 margin on each side. Slots then sit 0.2 apart.
-            float remainderValue = (float)((_endCreateDistance + _startCreateDistance) % 2.4);
+            float remainderValue = (float)((_endCreateDistance - _startCreateDistance) % 2.4);
             remainderValue = (float)Math.Ceiling(remainderValue * 10f) / 10f;
             start = _startCreateDistance + remainderValue / 2f + 1.2f;
             end = _endCreateDistance - remainderValue / 2f - 1.2f;

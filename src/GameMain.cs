@@ -3,7 +3,7 @@ using YCLib.Patterns;
 
 /// <summary>
 /// The scene's start. Brings the game up in the order it needs, then hands the back key to the
-/// earliest open popup, or to the current scene when none is open.
+/// latest open popup, or to the current scene when none is open.
 /// </summary>
 public class GameMain : MonoBehaviour
 {

@@ -338,7 +338,7 @@ public class Player : MonoBehaviour
 
         coinTexts.PushAll(false);
         trail.time = 0;
-        this.transform.rotation = new Quaternion(0, 0, 0, 0);
+        this.transform.rotation = Quaternion.identity;
         this.transform.position = Vector2.zero;
         myRigid.velocity = Vector3.zero;
         myRigid.simulated = false;

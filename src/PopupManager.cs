@@ -98,7 +98,7 @@ public class PopupManager : MonoBehaviour {
     }
     public void OnPressedBackKey()
     {
-        // Closes the earliest-opened popup and throws when none is open.
-        OffPopup(popupList[0]);
+        // Closes the latest-opened popup, the one on top, and throws when none is open.
+        OffPopup(popupList[popupList.Count - 1]);
     }
 }

@@ -4,10 +4,10 @@ using Xunit;
 public class BackKeyTest : GameTest
 {
     [Fact]
-    public void TitleQuitsOnceTheEarliestPopupsAreClosed()
+    public void TitleQuitsOncePopupsAreClosedTopFirst()
     {
         Run("click Setting", "click Store", "back");
-        Assert.Equal(new[] { POPUP_KIND.SOTRE }, PopupManager.instance.popupList);
+        Assert.Equal(new[] { POPUP_KIND.SETTING }, PopupManager.instance.popupList);
         Run("back");
         Assert.Empty(PopupManager.instance.popupList);
         Assert.False(EngineLoop.quit);

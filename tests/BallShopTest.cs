@@ -73,6 +73,11 @@ public class BallShopTest : GameTest
             Assert.DoesNotContain(GameDataManager.userInfoCache.playerSpriteIndex, before);
         }
         Assert.Equal(105, owned.Distinct().Count());
+        // With every skin owned, the draw does nothing.
+        GameDataManager.userInfoCache.coin = 100;
+        Run("click Draw", "wait 2.1");
+        Assert.Equal(BALLSHOP_STATE.LIST, BallShop.instance.state);
+        Assert.Equal(100, GameDataManager.userInfoCache.coin);
     }
 
     [Fact]

@@ -44,6 +44,13 @@ public class BlockManagerTest : GameTest
             Assert.Equal(12, needles.Count);
             Assert.Equal(Distances(needles).OrderBy(h => h), Distances(needles));
         }
+
+        // Over 16 needles in one section, the lowest height twice: the sort must not throw.
+        blocks.currentLevelData = new LevelData { gateCnt = 0, blockSum = 25, needleSum = 20, baseBlockDistance = 4, blockDistance = 2 };
+        Random.InitState(52);
+        Call(blocks, "SetStage");
+        List<float> sorted = Distances(Get<IList>(blocks, "nextCreateNeedles"));
+        Assert.Equal(sorted.OrderBy(h => h), sorted);
     }
 
     [Fact]
