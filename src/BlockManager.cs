@@ -165,11 +165,11 @@ public class BlockManager : MonoBehaviour
     {
         if (!isGoal)
         {
-            // Fires when the screen top plus 20 passes the course end. Only timed mode sets
+            // Fires when the screen top plus 20 passes the course end. Only stage mode sets
             // isGoal, so in endless mode the marker is repositioned every step.
             if (Camera.main.transform.position.y + zeroTopDistance + 20f > createDistance)
             {
-                if (GameManager.instant.gameMode == GAME_MODE.LIMIT_TIME)
+                if (GameManager.instant.gameMode == GAME_MODE.STAGE)
                 {
                     isGoal = true;
                     goal[0].gameObject.SetActive(true);

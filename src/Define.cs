@@ -1,13 +1,9 @@
 /// <summary>
-/// STAGE and ENDLESS index UserInfo.highScore. EPISODE, STORY and LIMIT_TIME are the stage mode
-/// under the names its start, clear and goal line use.
+/// STAGE and ENDLESS index UserInfo.highScore.
 /// </summary>
 public enum GAME_MODE
 {
     STAGE = 0,
-    EPISODE = 0,
-    STORY = 0,
-    LIMIT_TIME = 0,
     ENDLESS = 1,
 }
 

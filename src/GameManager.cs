@@ -94,7 +94,7 @@ public class GameManager : MonoBehaviour, ISCene
             
 
         }
-        if(gameMode == GAME_MODE.EPISODE)
+        if(gameMode == GAME_MODE.STAGE)
         {
             if (camMove.transform.position.y >= (int)blockManager.createDistance)
             {
@@ -181,7 +181,7 @@ public class GameManager : MonoBehaviour, ISCene
             if(GameDataManager.userInfoCache.isPlayedTutorial)
                 addVal = Random.Range(0, 4);
         }
-        else if(gameMode == GAME_MODE.EPISODE)
+        else if(gameMode == GAME_MODE.STAGE)
         {
             level = GameDataManager.userInfoCache.maxLevel;
             addVal = 0;

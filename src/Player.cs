@@ -207,7 +207,7 @@ public class Player : MonoBehaviour
 
         if (other.gameObject.CompareTag("Goal"))
         {
-            if (GameManager.instant.gameMode == GAME_MODE.STORY)
+            if (GameManager.instant.gameMode == GAME_MODE.STAGE)
             {
                 // Each goal entry zeroes the velocity, pushes the ball up and schedules GameClear.
                 // Only the one-time steps below are guarded by isClear.
