@@ -11,7 +11,7 @@ public class BallScrollView : GridAdapter<GridParams, BallSkinViewsHolder>
 
     [SerializeField] private RectTransform contentTrs;
 
-    public void PreInitBoomScrollView()
+    public void PreInitBallScrollView()
     {
         // Cell count must match the skinData length built in RefreshBallScrollView.
         _CellsCount = YCLib.Sdb.SdbManager.GetSdbOrNull<PlayerSpriteData>().playerSprites.Count;
@@ -67,7 +67,7 @@ public class BallScrollView : GridAdapter<GridParams, BallSkinViewsHolder>
             {
                 idx = i;
             }
-            skinData[i] = CreateNewBoomSkinModel(idx2, YCLib.Sdb.SdbManager.GetSdbOrNull<PlayerSpriteData>().playerSpriteDatas[i].grade.ToString(),
+            skinData[i] = CreateNewBallSkinModel(idx2, YCLib.Sdb.SdbManager.GetSdbOrNull<PlayerSpriteData>().playerSpriteDatas[i].grade.ToString(),
                 YCLib.Sdb.SdbManager.GetSdbOrNull<PlayerSpriteData>().playerSprites[YCLib.Sdb.SdbManager.GetSdbOrNull<PlayerSpriteData>().playerSpriteDatas[i].skinID], isUsing, isHaving);
         }
 
@@ -84,7 +84,7 @@ public class BallScrollView : GridAdapter<GridParams, BallSkinViewsHolder>
 
         var currSkinModel = skinData[viewsHolder.ItemIndex];
 
-        viewsHolder.ballSkinCell.InitBoomSkinCell(viewsHolder.ItemIndex,currSkinModel.grade, currSkinModel.isHaving, currSkinModel.isUsing, currSkinModel.skinSprite, OnPressedSkinButton);
+        viewsHolder.ballSkinCell.InitBallSkinCell(viewsHolder.ItemIndex,currSkinModel.grade, currSkinModel.isHaving, currSkinModel.isUsing, currSkinModel.skinSprite, OnPressedSkinButton);
     }
 
     private void OnPressedSkinButton(int cellIdx)
@@ -111,7 +111,7 @@ public class BallScrollView : GridAdapter<GridParams, BallSkinViewsHolder>
         skinModel.isUsing = isUsing;
     }
 
-    private BallSkinModel CreateNewBoomSkinModel(int itemIdx, string itemGrade, Sprite sprite, bool isUsing, bool isHaving)
+    private BallSkinModel CreateNewBallSkinModel(int itemIdx, string itemGrade, Sprite sprite, bool isUsing, bool isHaving)
     {
         var newData = new BallSkinModel
         {

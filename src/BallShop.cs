@@ -20,7 +20,7 @@ public class BallShop : MonoBehaviour, ISCene
 
     void ISCene.PreInit()
     {
-        ballScrollView.PreInitBoomScrollView();
+        ballScrollView.PreInitBallScrollView();
         ballScrollView.RefreshBallScrollView();
         ballGacha.PreInit();
         // BallGacha.EndGacha reaches the shop through this static, so PreInit must run before a

@@ -20,7 +20,7 @@ public class BallSkinCell : MonoBehaviour
     public Sprite lockSprite;
     public GameObject checkIcon;
 
-    private Sprite _bombSprite;
+    private Sprite _skinSprite;
     public Text gradeTxt;
     public Color[] colors;
 
@@ -43,7 +43,7 @@ public class BallSkinCell : MonoBehaviour
             _isOpend = value;
             // The closed state shows the lock sprite at native size. The open state forces 140x140
             // so every skin sprite fills the same area.
-            skinImage.sprite = _isOpend ? _bombSprite : lockSprite;
+            skinImage.sprite = _isOpend ? _skinSprite : lockSprite;
             if (!_isOpend) 
             {
                 skinImage.SetNativeSize();
@@ -72,11 +72,11 @@ public class BallSkinCell : MonoBehaviour
         }
     }
     
-    public void InitBoomSkinCell(int cellIdx, string _grade, bool isHaving, bool isUsing, Sprite bombSprite, Action<int> onPressedSkinBuyAction)
+    public void InitBallSkinCell(int cellIdx, string _grade, bool isHaving, bool isUsing, Sprite skinSprite, Action<int> onPressedSkinBuyAction)
     {
         // The sprite and grade must be stored before IsOpened is set, because its setter reads
         // both.
-        _bombSprite = bombSprite;
+        _skinSprite = skinSprite;
         _cellIdx = cellIdx;
         _buttonAction = onPressedSkinBuyAction;
 

@@ -46,12 +46,12 @@ public class BlockManager : MonoBehaviour
     class NextCreateBlock
     {
         public float createDistance;
-        public int isKind;
+        public int kind;
 
-        public NextCreateBlock Init(float _createDistance, int _isKind = 0)
+        public NextCreateBlock Init(float _createDistance, int _kind = 0)
         {
             this.createDistance = _createDistance;
-            this.isKind = _isKind;
+            this.kind = _kind;
             return this;
         }
     }
@@ -63,11 +63,11 @@ public class BlockManager : MonoBehaviour
     class NextCreateNeedle
     {
         public float createDistance;
-        public int isKind;
-        public NextCreateNeedle Init(float _createDistance, int _isKind)
+        public int kind;
+        public NextCreateNeedle Init(float _createDistance, int _kind)
         {
             this.createDistance = _createDistance;
-            this.isKind = _isKind;
+            this.kind = _kind;
 
             return this;
         }
@@ -194,14 +194,14 @@ public class BlockManager : MonoBehaviour
         {
             if (Camera.main.transform.position.y + zeroTopDistance + 30f > nextCreateNeedles[0].createDistance + zeroTopDistance)
             {
-                if (nextCreateNeedles[0].isKind == 2)
+                if (nextCreateNeedles[0].kind == 2)
                 {
                     // Kind 2 picks a side from the next gate: a positive x gives 1, which
                     // SetNeedle receives as not left.
-                    nextCreateNeedles[0].isKind = nextGatePosX > 0 ? 1 : 0;
+                    nextCreateNeedles[0].kind = nextGatePosX > 0 ? 1 : 0;
                 }
                 // Only one needle spawns per step, even if several are in range.
-                SetNeedle(nextCreateNeedles[0].isKind == 0);
+                SetNeedle(nextCreateNeedles[0].kind == 0);
 
             }
         }
@@ -220,7 +220,7 @@ public class BlockManager : MonoBehaviour
                 {
                     BlockParent parent;
                     bool isBreakFor = false;
-                    switch (nextCreateBlocks[0].isKind)
+                    switch (nextCreateBlocks[0].kind)
                     {
                         case 0:
                             parent = SetBlock();
@@ -340,7 +340,7 @@ public class BlockManager : MonoBehaviour
 
     void AddNextCreateNeedles(float _startCreateDistance, float _endCreateDistance)
     {
-        int _length = currentLevelData.needleSum;
+        int needleCount = currentLevelData.needleSum;
         int[] divideNum = new int[2];
 
         float start;
@@ -355,9 +355,9 @@ public class BlockManager : MonoBehaviour
         }
         // Needles are split between the left side (i 0) and the right side (i 1). An odd count
         // gives the extra one to a random side.
-        divideNum[0] = _length / 2;
-        divideNum[1] = _length / 2;
-        if (_length % 2 == 1)
+        divideNum[0] = needleCount / 2;
+        divideNum[1] = needleCount / 2;
+        if (needleCount % 2 == 1)
         {
             divideNum[UnityEngine.Random.Range(0, 2)]++;
         }
@@ -374,13 +374,13 @@ public class BlockManager : MonoBehaviour
             {
                 posList.Add(j);
             }
-            int maxVale = posList[posList.Count - 1];
+            int maxValue = posList[posList.Count - 1];
 
             for (int j = 0; j < divideNum[i]; j++)
             {
                 // Picks random free slots. A slot too close to a chosen one is discarded, not
                 // retried, and picking stops once CheckPosList finds no free run long enough.
-                while (CheckPosList(posList, maxVale))
+                while (CheckPosList(posList, maxValue))
                 {
                     int randomNum = UnityEngine.Random.Range(0, posList.Count);
                     if (CheckSetNeedle(settingList, posList[randomNum]))
@@ -394,7 +394,7 @@ public class BlockManager : MonoBehaviour
                         posList.RemoveAt(randomNum);
                     }
                 }
-                if (!CheckPosList(posList, maxVale))
+                if (!CheckPosList(posList, maxValue))
                 {
                     break;
                 }

@@ -34,12 +34,12 @@ public class MovingEnemy : BaseBlock
 		// 블럭의 추가적인 정보는 blockParent에서 들어있음
 		// blockParent.currentBlockData.length; -> 이런식으로 데이터 가져옴
 
-		float root = blockParent.currentBlockData.length;
+		float length = blockParent.currentBlockData.length;
 
 		// 게임 좌우 끝부분 y:0을 기준으로 실제 월드 길이 가져오기(폰은 정중앙에 있음)
-        float mainCamLeft = Camera.main.ScreenToWorldPoint(new Vector3(0, 0)).x + 2f + root*0.5f;
+        float mainCamLeft = Camera.main.ScreenToWorldPoint(new Vector3(0, 0)).x + 2f + length*0.5f;
         // The inset is 2 units plus half the block length, so the whole block stays on screen.
-        float mainCamRight = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0)).x - 2f - root*0.5f;
+        float mainCamRight = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0)).x - 2f - length*0.5f;
 
         // 각 블럭의 인덱스로 데이터 컨버터의 프로퍼티에서 데이터 값 가져오기
         movingSpeed = blockParent.currentBlockData.movingSpeed;
@@ -116,13 +116,13 @@ public class MovingEnemy : BaseBlock
 			if (kind == BLOCK_KIND.P_MOVING)
 			{
 				// Scale x follows the block length. Example: length 2 gives a scale of (2, 1.5).
-				this.transform.localScale = new Vector3(root, 1.5f, 1);
+				this.transform.localScale = new Vector3(length, 1.5f, 1);
 			}
 			else if (kind == BLOCK_KIND.N_MOVING)
 			{
 				// Example: length 2 gives a sprite width of 7.5 and a collider width of 7.0.
-				this.GetComponent<SpriteRenderer>().size = new Vector2(3.5f*root + 0.5f, 1);
-				this.GetComponent<BoxCollider2D>().size = new Vector2(3.4f*root + 0.2f, 0.6f);
+				this.GetComponent<SpriteRenderer>().size = new Vector2(3.5f*length + 0.5f, 1);
+				this.GetComponent<BoxCollider2D>().size = new Vector2(3.4f*length + 0.2f, 0.6f);
 			}
 		}
 		else

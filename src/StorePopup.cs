@@ -55,7 +55,7 @@ public class StorePopup : MonoBehaviour, IPopup
     float _spawnPosY;
     float _totalSize;
 
-    bool isEnough = false;
+    bool isNotEnoughGems = false;
 
     public Transform coinEffectPos;
 
@@ -134,7 +134,7 @@ public class StorePopup : MonoBehaviour, IPopup
         }
         // NotEnoughGems sets this flag and Release clears it, so the lack-of-gems title applies
         // only to the next opening.
-        if (isEnough)
+        if (isNotEnoughGems)
         {
             _titleText.text = I2.Loc.ScriptLocalization.lackGemsTitle;
         }
@@ -146,7 +146,7 @@ public class StorePopup : MonoBehaviour, IPopup
 
     void IPopup.Release()
     {
-        isEnough = false;
+        isNotEnoughGems = false;
     }
 
     ShopCell CreateShopCell(ShopCellInfo shopCellInfo)
@@ -316,6 +316,6 @@ public class StorePopup : MonoBehaviour, IPopup
     /// </summary>
     public void NotEnoughGems()
     {
-        isEnough = true;
+        isNotEnoughGems = true;
     }
 }

@@ -26,7 +26,7 @@ public class BlockManagerTest : GameTest
             blocks.createDistance = 9;
             Call(blocks, "SetStage");
             IList queue = Get<IList>(blocks, "nextCreateBlocks");
-            string kinds = string.Concat(queue.Cast<object>().Select(e => Get<int>(e, "isKind")));
+            string kinds = string.Concat(queue.Cast<object>().Select(e => Get<int>(e, "kind")));
             Match match = Regex.Match(kinds, "^2(0+)212(0+)212(0+)2$");
             Assert.True(match.Success, kinds);
             int[] shares = { match.Groups[1].Length, match.Groups[2].Length, match.Groups[3].Length };
