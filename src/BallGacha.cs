@@ -23,13 +23,11 @@ public class BallGacha : MonoBehaviour
     public void Init()
     {
         // Copied so the removals below leave the data table's list unchanged.
-        var allPlayerList = playerSpriteData.playerSpriteDatas;
-
         //변수 목록으로 복사
         var gachaPlayerList = new System.Collections.Generic.List<PlayerSprite>();
         for (var i = 0; i < playerSpriteData.playerSpriteDatas.Count; ++i)
         {
-            gachaPlayerList.Add(allPlayerList[i]);
+            gachaPlayerList.Add(playerSpriteData.playerSpriteDatas[i]);
         }
 
         //가차 공의 종류 축소

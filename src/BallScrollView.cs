@@ -44,10 +44,9 @@ public class BallScrollView : GridAdapter<GridParams, BallSkinViewsHolder>
             var isHaving = false;
             var isUsing = false;
             
-            var idx2 = i;
-            if (idx2 >= 0)
+            if (i >= 0)
             {
-                if (havingBallList.Contains(idx2))
+                if (havingBallList.Contains(i))
                 {
                     isHaving = true;
                 }
@@ -57,7 +56,7 @@ public class BallScrollView : GridAdapter<GridParams, BallSkinViewsHolder>
                 isHaving = true;
             }
 
-            if (currBallIdx == idx2)
+            if (currBallIdx == i)
             {
                 isUsing = true;
             }
@@ -67,7 +66,7 @@ public class BallScrollView : GridAdapter<GridParams, BallSkinViewsHolder>
             {
                 idx = i;
             }
-            skinData[i] = CreateNewBallSkinModel(idx2, YCLib.Sdb.SdbManager.GetSdbOrNull<PlayerSpriteData>().playerSpriteDatas[i].grade.ToString(),
+            skinData[i] = CreateNewBallSkinModel(i, YCLib.Sdb.SdbManager.GetSdbOrNull<PlayerSpriteData>().playerSpriteDatas[i].grade.ToString(),
                 YCLib.Sdb.SdbManager.GetSdbOrNull<PlayerSpriteData>().playerSprites[YCLib.Sdb.SdbManager.GetSdbOrNull<PlayerSpriteData>().playerSpriteDatas[i].skinID], isUsing, isHaving);
         }
 
@@ -95,8 +94,7 @@ public class BallScrollView : GridAdapter<GridParams, BallSkinViewsHolder>
             skinData[i].isUsing = false;
         }
         skinData[cellIdx].isUsing = true;
-        var newUserInfo = GameDataManager.userInfoCache;
-        newUserInfo.playerSpriteIndex = cellIdx;
+        GameDataManager.userInfoCache.playerSpriteIndex = cellIdx;
         GameDataManager.Instance.SaveUserCache();
         GameManager.instant.player.psManager.Init(cellIdx);
         Refresh();

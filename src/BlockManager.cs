@@ -401,7 +401,7 @@ public class BlockManager : MonoBehaviour
             }
             for (int j = 0; j < settingList.Count; j++)
             {
-                nextCreateNeedles.Add(new NextCreateNeedle().Init((float)settingList[j] * 0.2f + start, i));
+                nextCreateNeedles.Add(new NextCreateNeedle().Init(settingList[j] * 0.2f + start, i));
             }
         }
     }
@@ -494,7 +494,7 @@ public class BlockManager : MonoBehaviour
         {
             for (int j = 0; j < horizonNum; j++)
             {
-                createPossibleCoin[createPossibleCoin.Count - 1].Add(new Vector2((j - horizonNum / 2) * 0.8f, (float)i * 0.8f + start));
+                createPossibleCoin[createPossibleCoin.Count - 1].Add(new Vector2((j - horizonNum / 2) * 0.8f, i * 0.8f + start));
             }
         }
     }
@@ -512,7 +512,7 @@ public class BlockManager : MonoBehaviour
             if (item.currentBlockData.movingSpeed == 0)
             {
 
-                if (item.currentBlockData.kind == BLOCK_KIND.N_NORMAL || item.currentBlockData.kind == 0)
+                if (item.currentBlockData.kind == BLOCK_KIND.N_NORMAL || item.currentBlockData.kind == BLOCK_KIND.P_NORMAL)
                 {
 
                     var npBase = item.blocks[item.currentBlockData.kind].GetComponent<NPBase>();

@@ -139,12 +139,11 @@ public class Bomb : BaseBlock
 
     public float ReturnLength()
     {
-        float returnValue = 0f;
         // The distance is the same in both directions, so every leg runs at the same speed.
-        returnValue = System.Math.Abs(target[0] - target[1]);
+        float returnValue = System.Math.Abs(target[0] - target[1]);
 
         // 소수점 첫째 자리까지 올림
-        return (float)System.Math.Ceiling(returnValue*10) * 0.1f;;
+        return (float)System.Math.Ceiling(returnValue*10) * 0.1f;
     }
 
     void GoUpDown(float _length)

@@ -62,7 +62,6 @@ public class ContinuePopup : MonoBehaviour, IPopup
     {
         float currTime = continueTime;
         int countCheck = (int)continueTime;
-        float countCheck2 = (continueTime + 0.2f);
 
         while (currTime > 0f)
         {
@@ -72,11 +71,6 @@ public class ContinuePopup : MonoBehaviour, IPopup
             }
             
             fillImage.fillAmount = currTime / continueTime;
-
-            if (countCheck2 > currTime)
-            {
-                countCheck2--;
-            }
 
             // With continueTime 5, "5" shows on the first frame, "4" once below 4, and so on down
             // to "1" below 1.

@@ -54,8 +54,8 @@ public class Gate : BaseBlock
             }
 
 
-            // Kind 0 and P_GATE_HB use gate[0]. All other kinds use gate[1].
-            int index = kind == 0 || kind == GATE_KIND.P_GATE_HB ? 0 : 1;
+            // P_GATE and P_GATE_HB use gate[0]. All other kinds use gate[1].
+            int index = kind == GATE_KIND.P_GATE || kind == GATE_KIND.P_GATE_HB ? 0 : 1;
             
             gate[index].gameObject.SetActive(true);
             //입구

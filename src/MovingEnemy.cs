@@ -45,9 +45,8 @@ public class MovingEnemy : BaseBlock
         movingSpeed = blockParent.currentBlockData.movingSpeed;
 		rollingSpeed = blockParent.currentBlockData.rotateSpeed;
 
-		int rand = UnityEngine.Random.Range(0, 2);
 		// A random sign picks the rolling direction.
-		rollingSpeed = rand == 0 ? -rollingSpeed : rollingSpeed;
+		rollingSpeed = UnityEngine.Random.Range(0, 2) == 0 ? -rollingSpeed : rollingSpeed;
 
         // 인덱스는 항상 1시작이고
         targetIndex = 1;
@@ -209,10 +208,9 @@ public class MovingEnemy : BaseBlock
     // 이동 길이를 반환
     public float ReturnLength()
     {
-        float returnValue = 0f;
-        returnValue = System.Math.Abs(target[0] - target[1]);
+        float returnValue = System.Math.Abs(target[0] - target[1]);
 
         // 소수점 첫째 자리까지 올림
-        return (float)System.Math.Ceiling(returnValue*10) * 0.1f;;
+        return (float)System.Math.Ceiling(returnValue*10) * 0.1f;
     }
 }

@@ -111,15 +111,13 @@ public class NPBase : BaseBlock
 
     public float ReturnLength()
     {
-        float currentLength = 0;
-
         // A static bar reports its collider width plus 2, so a length of 3 gives 5.
         if(movingSpeed <= 0)
         {
             return myBox.size.x + 2;
         }
 
-        currentLength = Mathf.Abs(target[0] - target[1]);
+        float currentLength = Mathf.Abs(target[0] - target[1]);
 
         // Rounds the gap up to 0.1 units, so 2.01 becomes 2.1.
         return Mathf.Ceil(currentLength * 10) * 0.1f;

@@ -132,8 +132,7 @@ public class NeedleBlock : BaseBlock
     /// </summary>
     public float ReturnLength()
     {
-        float currentLength = 0;
-        currentLength = Mathf.Abs(target[0] - target[1]);
+        float currentLength = Mathf.Abs(target[0] - target[1]);
 
         return Mathf.Ceil(currentLength * 10) * 0.1f;
     }

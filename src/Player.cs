@@ -331,11 +331,6 @@ public class Player : MonoBehaviour
     /// </summary>
     public void Init()
     {
-        Vector3 temp = Camera.main.ScreenToWorldPoint(new Vector3(0, 0));
-        temp.x = 0;
-        temp.z = 0;
-
-
         coinTexts.PushAll(false);
         trail.time = 0;
         this.transform.rotation = Quaternion.identity;

@@ -166,7 +166,6 @@ public class StorePopup : MonoBehaviour, IPopup
     /// </summary>
     void OnBuyedCoin(int idx)
     {
-        int total = GameDataManager.userInfoCache.coin;
         int buyedAmount = YCLib.Sdb.SdbManager.GetSdbOrNull<CommonSetting>().costValues[idx];
         CoinManager.instance.UpdateCoinUI(buyedAmount, coinEffectPos.position, 0.5f);
     }
